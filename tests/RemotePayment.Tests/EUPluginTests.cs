@@ -13,7 +13,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
                 string file = session.FilePath("eu.xls");
-                session.GetData(215, "");
+                session.GetData(215, "DE");
                 session.Run("Export", delegate(Form form)
                 {
                     HostSession.SetText(form, "fileNameTextBox", file);
@@ -31,7 +31,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Null(sheet.GetRow(3));
                 Assert.Equal(2, session.State(1001));
                 Assert.Equal(2, session.State(1004));
-                Assert.Equal(2, session.State(1002));
+                Assert.Equal(6, session.State(1003));
                 Assert.Contains("Export completed: Successfully exported 2 commissions", session.Messages);
             }
         }
@@ -41,7 +41,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
         {
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
-                session.GetData(215, "");
+                session.GetData(215, "DE");
                 session.Select(1001);
                 session.Run("Mark as Completed");
                 Assert.Equal(6, session.State(1001));
@@ -53,7 +53,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
         {
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
-                session.GetData(215, "");
+                session.GetData(215, "FR");
                 session.Select(1002);
                 session.Run("Mark as Rejected");
                 Assert.Equal(3, session.State(1002));
@@ -75,7 +75,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
         {
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
-                session.GetData(215, "");
+                session.GetData(215, "DE");
                 session.Select(1003);
                 session.Run("Mark as Completed");
                 session.Run("Mark as Rejected");
@@ -97,8 +97,8 @@ namespace Com.CalvaZa.RemotePayment.Tests
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
                 string file = session.FilePath("selected.xls");
-                session.GetData(215, "");
-                session.Select(1002, 1003);
+                session.GetData(215, "DE");
+                session.Select(1001, 1003);
                 session.Run("Export", delegate(Form form)
                 {
                     HostSession.ClickOK(form);
@@ -111,10 +111,12 @@ namespace Com.CalvaZa.RemotePayment.Tests
 
                 Assert.Equal("Invalid file name: Invalid file name. Please select a file name first.", session.Messages[0]);
                 ISheet sheet = HostSession.ReadXls(file).GetSheetAt(0);
-                Assert.Equal(1002, sheet.GetRow(1).GetCell(0).NumericCellValue);
+                Assert.Equal(1001, sheet.GetRow(1).GetCell(0).NumericCellValue);
                 Assert.Equal(1003, sheet.GetRow(2).GetCell(0).NumericCellValue);
-                Assert.Equal(2, session.State(1002));
+                Assert.Null(sheet.GetRow(3));
+                Assert.Equal(2, session.State(1001));
                 Assert.Equal(6, session.State(1003));
+                Assert.Equal(1, session.State(1004));
             }
         }
     }
