@@ -7,6 +7,7 @@ using Syncfusion.XlsIO;
 using System.IO;
 using System.Text;
 using System.Reflection;
+using TaxesForm = Com.CalvaZa.RemotePayment.TWPlugin.ExportForm;
 
 namespace Com.CalvaZa.RemotePayment.MXPlugin {
     public class Plugin : IPlugin {
@@ -236,8 +237,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                         }
                         if (valid) {
                             // The changes are made to the host's original row and then pushed with
-                            // TransmitUpdates, so the invoiced state is saved at once, unlike the
-                            // PAID marking in Export.
+                            // TransmitUpdates, so the invoiced state is saved at once.
                             orgRow["commissionPayStateID"] = (int)PaymentState.INVOICED;
                             orgRow["stateChangeReasonID"] = (int)ReasonType.INVOICED_DM;
                             host.TransmitUpdates(true);
@@ -419,9 +419,8 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                         // than were loaded.
                                         count++;
                                         // Each exported row is marked PAID in the host's original
-                                        // data as it is written, but no TransmitUpdates call is
-                                        // made here, so whether this is stored depends on the
-                                        // host.
+                                        // data as it is written; TransmitUpdates sends the changes
+                                        // once the files are written.
                                         DataRow paidrow = host.GetOriginalRowById(
                                             (int)row["ComstatusId"]);
                                         if (paidrow != null) {
@@ -454,6 +453,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                 workbook.Close();
                                 excelEngine.ThrowNotSavedOnDestroy = false;
                                 excelEngine.Dispose();
+                                host.TransmitUpdates(true);
                                 host.ShowInfoMessage("Successfully exported " + count + " commissions");
                             }
                             else {
