@@ -282,9 +282,8 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                             // Each line's first 20 characters are read after trimming as a
                             // 2-character reason code, then the agent ID, then a 3-digit week.
                             // Example: "AB0000123215" gives code "AB", agent 123 and week 215. A
-                            // line shorter than 20 characters or with non-numeric digits aborts
-                            // the whole import.
-                            string tmp = sr.ReadLine().Substring(0, 20).Trim();
+                            // line with non-numeric digits aborts the whole import.
+                            string tmp = sr.ReadLine().PadRight(20).Substring(0, 20).Trim();
                             codes.Add(tmp.Substring(0, 2));
                             agents.Add(int.Parse(tmp.Substring(2, tmp.Length - 5)));
                             weeks.Add(int.Parse(tmp.Substring(tmp.Length - 3, 3)));
@@ -683,6 +682,8 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                 checksDataSet.Tables[0].DefaultView.RowFilter = "(CommissionPaymentMethodID=3) and ((bank2 is null) or (bank3 is null)) and commissionPayStateID=1";
                                 if (checksDataSet.Tables[0].DefaultView.Count > 0)
                                 {
+                                    msg += "\r\nHowever there were " + checksDataSet.Tables[0].DefaultView.Count.ToString() +
+                                        " commissions missing bank information and were reverted to Cheque payment";
                                     foreach (DataRowView row in checksDataSet.Tables[0].DefaultView)
                                     {
                                         DataRow r = host.GetOriginalRowById((int)row["comstatusID"]);
@@ -695,8 +696,6 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                             r.AcceptChanges();
                                         }
                                     }
-                                    msg += "\r\nHowever there were " + checksDataSet.Tables[0].DefaultView.Count.ToString() +
-                                        " commissions missing bank information and were reverted to Cheque payment";
                                     
                                 }
                                 host.ShowInfoMessage(msg, "Export completed");
@@ -900,10 +899,6 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                     sb.Append(checkRow["agentname"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["address1"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["address2"].ToString()); sb.Append(separator);
-                                    // This extra address3 column has no heading of its own, so
-                                    // every value after it sits one column to the right of its
-                                    // heading.
-                                    sb.Append(checkRow["address3"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["city"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["region"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["postalcode"].ToString()); sb.Append(separator);
