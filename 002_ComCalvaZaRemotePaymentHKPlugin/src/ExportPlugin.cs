@@ -282,8 +282,9 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                             // Each line's first 20 characters are read after trimming as a
                             // 2-character reason code, then the agent ID, then a 3-digit week.
                             // Example: "AB0000123215" gives code "AB", agent 123 and week 215. A
-                            // line with non-numeric digits aborts the whole import.
-                            string tmp = sr.ReadLine().PadRight(20).Substring(0, 20).Trim();
+                            // line shorter than 20 characters or with non-numeric digits aborts
+                            // the whole import.
+                            string tmp = sr.ReadLine().Substring(0, 20).Trim();
                             codes.Add(tmp.Substring(0, 2));
                             agents.Add(int.Parse(tmp.Substring(2, tmp.Length - 5)));
                             weeks.Add(int.Parse(tmp.Substring(tmp.Length - 3, 3)));

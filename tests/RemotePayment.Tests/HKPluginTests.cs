@@ -73,7 +73,8 @@ namespace Com.CalvaZa.RemotePayment.Tests
             {
                 string file = session.FilePath("return.txt");
                 string errors = session.FilePath("errors.txt");
-                File.WriteAllText(file, "AB0000201216\r\nAB0000299216\r\nAC0000202216\r\n");
+                // The bank's lines hold code, agent and week in their first 20 characters.
+                File.WriteAllLines(file, new string[] { "AB0000201216".PadRight(20), "AB0000299216".PadRight(20), "AC0000202216".PadRight(20) });
                 session.Run("Import Autopay", delegate(Form form)
                 {
                     HostSession.SetText(form, "fileNameTextBox", file);
@@ -87,7 +88,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(3, session.State(2002));
                 Assert.Equal((short)2002, checks.Rows.Find(2002)["stateChangeReasonID"]);
                 Assert.Equal(1, session.State(2003));
-                Assert.Equal("AB0000299216" + Environment.NewLine, File.ReadAllText(errors));
+                Assert.Equal("AB0000299216".PadRight(20) + Environment.NewLine, File.ReadAllText(errors));
                 Assert.Equal("Some records are not imported: The system was unable to import several records which will be written to:" + errors,
                     session.Messages[0]);
             }
