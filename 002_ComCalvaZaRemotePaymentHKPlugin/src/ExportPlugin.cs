@@ -683,6 +683,8 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                 checksDataSet.Tables[0].DefaultView.RowFilter = "(CommissionPaymentMethodID=3) and ((bank2 is null) or (bank3 is null)) and commissionPayStateID=1";
                                 if (checksDataSet.Tables[0].DefaultView.Count > 0)
                                 {
+                                    msg += "\r\nHowever there were " + checksDataSet.Tables[0].DefaultView.Count.ToString() +
+                                        " commissions missing bank information and were reverted to Cheque payment";
                                     foreach (DataRowView row in checksDataSet.Tables[0].DefaultView)
                                     {
                                         DataRow r = host.GetOriginalRowById((int)row["comstatusID"]);
@@ -695,8 +697,6 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                             r.AcceptChanges();
                                         }
                                     }
-                                    msg += "\r\nHowever there were " + checksDataSet.Tables[0].DefaultView.Count.ToString() +
-                                        " commissions missing bank information and were reverted to Cheque payment";
                                     
                                 }
                                 host.ShowInfoMessage(msg, "Export completed");
@@ -900,10 +900,6 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                     sb.Append(checkRow["agentname"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["address1"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["address2"].ToString()); sb.Append(separator);
-                                    // This extra address3 column has no heading of its own, so
-                                    // every value after it sits one column to the right of its
-                                    // heading.
-                                    sb.Append(checkRow["address3"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["city"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["region"].ToString()); sb.Append(separator);
                                     sb.Append(checkRow["postalcode"].ToString()); sb.Append(separator);
