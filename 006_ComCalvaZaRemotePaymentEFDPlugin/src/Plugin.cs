@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Text;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
 using Com.CalvaZa.RemotePayment.PluginInterface;
+using ImportForm = Com.CalvaZa.RemotePayment.TWPlugin.ImportForm;
 
 namespace Com.CalvaZa.RemotePayment.EFDPlugin
 {
@@ -132,6 +134,31 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 		{
 			if (impForm.DialogResult == DialogResult.OK && impForm.FileName != null && impForm.FileName.Length > 0)
 			{
+				// The bank's copy of the exported BULKCSV file: each TRN line holds the comstatusID
+				// in its 14th field, where Export writes it. Header and trailer are skipped.
+				StreamReader sr = new StreamReader(impForm.FileName);
+				String line;
+				List<int> ids = new List<int>();
+				while ((line = sr.ReadLine()) != null)
+				{
+					if (line.StartsWith("TRN"))
+					{
+						ids.Add(int.Parse(line.Split(',')[13]));
+					}
+				}
+				sr.Close();
+
+				impForm.Hide();
+				host.GetChecks(ids);
+				for (int i = 0; i < ids.Count; i++)
+				{
+					DataRow row = host.GetOriginalRowById(ids[i]);
+					if (row != null)
+					{
+						row["commissionPayStateID"] = 6;
+					}
+				}
+				host.TransmitUpdates(true);
 			}
 		}
 
@@ -312,8 +339,8 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 							if (outFile != null) outFile.Close();
 						}
 
-						
-						
+						// Sends the 1-to-2 state changes above to the host.
+						host.TransmitUpdates(true);
 						
 
 						// totRec counts written lines, so zero here means the filter left no rows.
