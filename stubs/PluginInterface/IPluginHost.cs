@@ -2,12 +2,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Com.CalvaZa.RemotePayment.Common;
 
 namespace Com.CalvaZa.RemotePayment.PluginInterface
 {
     /// <summary>
     /// What the host program offers a plug-in: the loaded checks, loading more, sending changed
-    /// rows back, the selected week and check date, messages, the log and a splash window.
+    /// rows back, the selected week and check date, messages, the log, a splash window and the
+    /// e-wallet calls.
     /// </summary>
     public interface IPluginHost
     {
@@ -35,5 +37,19 @@ namespace Com.CalvaZa.RemotePayment.PluginInterface
         void LogInfo(string message, Exception ex);
         void ShowSplash(string message);
         void HideSplash();
+
+        DataTable GetEwalletAccounts(int agentId);
+        DataSet GetAgentInfoForNewEwalletAccount(int agentId);
+        TransactionInfo CreateEWalletAccount(int agentId, int ewalletProviderId, string cardNumber,
+            string firstName, string lastName, string middleName, DateTime birthDate,
+            string address1, string address2, string address3, string city, string stateOrRegion,
+            string postalCode, string country, string email, string homePhoneAreaCode, string homePhone,
+            string workPhoneAreaCode, string workPhone, string workPhoneExt, string mobilePhoneAreaCode,
+            string mobilePhone, string currency, bool webAccess, int timeZoneOffset,
+            string governmentIdType, string governmentId, string governmentIdIssuingCountry,
+            string governmentIdIssuingRegion, DateTime governmentIdIssueDate, DateTime governmentIdExpirationDate);
+        TransactionInfo PayCommissionToEwalletAccount(int commissionId);
+        TransactionInfo GetAccountBalance(int accountId, string currency);
+        int AssignCardToAgent(int agentId, string cardNumber);
     }
 }
