@@ -80,6 +80,8 @@ namespace Com.CalvaZa.RemotePayment.Host
         private void InitializeComponent()
         {
             menu = new MenuStrip();
+            // Flow layout wraps the plug-ins' menus onto a second line rather than hiding them.
+            menu.LayoutStyle = ToolStripLayoutStyle.Flow;
             toolBar = new ToolStrip();
             toolBar.ImageScalingSize = new Size(16, 16);
             gridMenu = new ContextMenuStrip();
