@@ -663,7 +663,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
             AssemblyName name = assembly.GetName();
             host.ShowInfoMessage("MX Plugin for Remote Payment." +
                 "Version:" + name.Version.ToString() +
-                "\r\nCopyright (c) CalvaZa 2007", "About KR Plugin");
+                "\r\nCopyright (c) CalvaZa 2007", "About MX Plugin");
         }
     }
 

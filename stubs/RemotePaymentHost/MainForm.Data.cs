@@ -81,6 +81,8 @@ namespace Com.CalvaZa.RemotePayment.Host
 
         public DataSet GetAllChecks()
         {
+            // As the program does, each call starts on an unfiltered view: no filter left by an earlier command.
+            working.Tables[0].DefaultView.RowFilter = "";
             return working;
         }
 

@@ -37,6 +37,30 @@ namespace Com.CalvaZa.RemotePayment.Tests
         }
 
         [Fact]
+        public void AllExportAfterACreatedOnlyExportWritesEveryLoadedRow()
+        {
+            using (HostSession session = new HostSession(typeof(Plugin)))
+            {
+                string file = session.FilePath("all.xls");
+                session.GetData(215, "DE");
+                session.Run("Export", delegate(Form form)
+                {
+                    HostSession.SetText(form, "fileNameTextBox", session.FilePath("created.xls"));
+                    HostSession.ClickOK(form);
+                });
+                session.Run("Export", delegate(Form form)
+                {
+                    HostSession.Get<CheckBox>(form, "checkBox").Checked = false;
+                    HostSession.SetText(form, "fileNameTextBox", file);
+                    HostSession.ClickOK(form);
+                });
+
+                // The heading and the three DE rows of week 215 (1001, 1003, 1004).
+                Assert.Equal(3, HostSession.ReadXls(file).GetSheetAt(0).LastRowNum);
+            }
+        }
+
+        [Fact]
         public void MarkAsCompletedCompletesTheSelectedCommission()
         {
             using (HostSession session = new HostSession(typeof(Plugin)))

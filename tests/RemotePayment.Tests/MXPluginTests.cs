@@ -105,7 +105,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
             using (HostSession session = new HostSession(typeof(Plugin)))
             {
                 session.Run("About");
-                Assert.Contains("About KR Plugin: MX Plugin for Remote Payment.Version:1.0.0.0\r\nCopyright (c) CalvaZa 2007", session.Messages);
+                Assert.Contains("About MX Plugin: MX Plugin for Remote Payment.Version:1.0.0.0\r\nCopyright (c) CalvaZa 2007", session.Messages);
             }
         }
 
