@@ -7,6 +7,7 @@ using System.Data;
 using Syncfusion.XlsIO;
 
 using Com.CalvaZa.RemotePayment.PluginInterface;
+using ExportForm = Com.CalvaZa.RemotePayment.EFDPlugin.ExportForm;
 
 namespace Com.CalvaZa.RemotePayment.EUPlugin
 {
@@ -89,6 +90,7 @@ namespace Com.CalvaZa.RemotePayment.EUPlugin
         public void Export(object sender, EventArgs e)
         {
             expForm = new ExportForm();
+            expForm.FileFilter = "Excel (*.xls)|*.xls";
             expForm.Closing += new CancelEventHandler(expForm_Closing);
             expForm.ShowDialog();
             // Detaches the handler before Dispose, so this form no longer holds a reference to the

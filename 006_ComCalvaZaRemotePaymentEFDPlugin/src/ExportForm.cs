@@ -74,6 +74,15 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 		}
 
 
+		/// <summary>
+		/// The save dialog's filter; the designer's CSV filter unless the caller sets another.
+		/// </summary>
+		public String FileFilter
+		{
+			get { return saveFileDialog.Filter; }
+			set { saveFileDialog.Filter = value; }
+		}
+
 		public bool ExportCheck
 		{
 			get { return checkBox.Checked; }

@@ -16,6 +16,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 session.GetData(215, "DE");
                 session.Run("Export", delegate(Form form)
                 {
+                    Assert.Equal("Excel (*.xls)|*.xls", HostSession.Get<SaveFileDialog>(form, "saveFileDialog").Filter);
                     HostSession.SetText(form, "fileNameTextBox", file);
                     HostSession.ClickOK(form);
                 });

@@ -17,6 +17,7 @@ namespace Com.CalvaZa.RemotePayment.Tests
             session.GetData(216, "KR");
             session.Run(command, delegate(Form form)
             {
+                Assert.Equal("Excel (*.xls)|*.xls", HostSession.Get<SaveFileDialog>(form, "saveFileDialog").Filter);
                 HostSession.SetText(form, "fileNameTextBox", file);
                 HostSession.ClickOK(form);
             });
