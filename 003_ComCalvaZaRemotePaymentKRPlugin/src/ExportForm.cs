@@ -1,5 +1,3 @@
-using System;
-
 namespace Com.CalvaZa.RemotePayment.KRPlugin
 {
 	/// <summary>
