@@ -266,8 +266,24 @@ namespace Com.CalvaZa.RemotePayment.EUPlugin
                         {
                             worksheet.AutofitColumn(i);
                         }
-                        workbook.SaveAs(expForm.FileName);
-                        workbook.Close();
+                        // A failed save takes back the state changes above and shows why.
+                        try
+                        {
+                            workbook.SaveAs(expForm.FileName);
+                        }
+                        catch (Exception ex)
+                        {
+                            host.GetAllChecks().RejectChanges();
+                            host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                            host.LogError("Error saving export file-" + expForm.FileName, ex);
+                            return;
+                        }
+                        finally
+                        {
+                            workbook.Close();
+                            excelEngine.ThrowNotSavedOnDestroy = false;
+                            excelEngine.Dispose();
+                        }
 
                         if (Row > 0)
                         {

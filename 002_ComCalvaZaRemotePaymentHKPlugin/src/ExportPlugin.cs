@@ -295,6 +295,7 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                         host.ShowStopMessage("There was an error reading file.Please verify the file format.",
                             "Wrong file format");
                         host.LogError("Error importing autopay file-" + autopayForm.FileName, ex);
+                        autopayForm.Dispose();
                         return;
                     }
                     finally
@@ -392,6 +393,7 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
 
                 }
             }
+            autopayForm.Dispose();
         }
 
 
@@ -406,6 +408,7 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
             checksImportForm.Closing += new System.ComponentModel.CancelEventHandler(checksImportForm_Closing);
             checksImportForm.ShowDialog();
             checksImportForm.Closing -= new System.ComponentModel.CancelEventHandler(checksImportForm_Closing);
+            checksImportForm.Dispose();
         }
 
         private void checksImportForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -473,13 +476,14 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                         if (values.Length > 1)
                                         {
                                             // Only references with the selected week are applied.
-                                            // Others are skipped silently and are not reported as
-                                            // errors. A non-numeric part throws, and that
-                                            // exception is not caught here.
-                                            if (int.Parse(values[1]) == weekNumber)
+                                            // Others, and a non-numeric week, are skipped silently
+                                            // and are not reported as errors. A non-numeric agent
+                                            // is reported like an agent not found.
+                                            int referenceWeek, weekAgentID;
+                                            if (int.TryParse(values[1], out referenceWeek) && referenceWeek == weekNumber)
                                             {
-                                                int weekAgentID = int.Parse(values[0]);
-                                                DataRow dr = host.GetOriginalRowByAgentWeek(weekAgentID, weekNumber);
+                                                DataRow dr = int.TryParse(values[0], out weekAgentID) ?
+                                                    host.GetOriginalRowByAgentWeek(weekAgentID, weekNumber) : null;
                                                 if (dr != null)
                                                 {
                                                     dr["commissionPayStateID"] = 6;
@@ -495,9 +499,9 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                                     }
                                                     if (row[12] != DBNull.Value)
                                                     {
-                                                        // The cast needs the driver to have typed column 12
-                                                        // as a date. If it typed it as text, this throws.
-                                                        DateTime date = (DateTime)row[12];
+                                                        // The driver may type column 12 as a date or as
+                                                        // text; text is read as a Hong Kong date.
+                                                        DateTime date = Convert.ToDateTime(row[12], hkCulture);
                                                         dr["payDate"] = date;
                                                     }
                                                 }
@@ -1150,9 +1154,23 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                                 sheet.AutofitColumn(4);
                                 sheet.AutofitColumn(5);
                                 sheet.AutofitColumn(6);
-                                // The Excel engine is never disposed.
-                                xlsWorkbook.SaveAs(expForm.FileName);
-                                xlsWorkbook.Close();
+                                // A failed save shows why.
+                                try
+                                {
+                                    xlsWorkbook.SaveAs(expForm.FileName);
+                                }
+                                catch (Exception ex)
+                                {
+                                    host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                    host.LogError("Error saving mailing list,file-" + expForm.FileName, ex);
+                                    return;
+                                }
+                                finally
+                                {
+                                    xlsWorkbook.Close();
+                                    excelEngine.ThrowNotSavedOnDestroy = false;
+                                    excelEngine.Dispose();
+                                }
 
                                 host.ShowInfoMessage("Successfully created a mailing list with " +
                                     rowIndex.ToString() + " records.", "Export completed");

@@ -233,7 +233,7 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     if (this.expForm.ExportCheck)
                                     {
                                         // The filter stays on the host's DefaultView after this
-                                        // export and affects later views of the same table.
+                                        // export; the host's next GetAllChecks starts unfiltered.
                                         dataSource.Tables[0].DefaultView.RowFilter = "CommissionPayStateID=1";
                                     }
 
@@ -293,11 +293,25 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     sheet.AutofitColumn(6);
                                     sheet.AutofitColumn(7);
 
-                                    // save the excel file and exit
-                                    workbook.SaveAs(this.expForm.FileName);
-                                    workbook.Close();
-                                    excelEngine.ThrowNotSavedOnDestroy = false;
-                                    excelEngine.Dispose();
+                                    // save the excel file and exit; a failed save takes back the
+                                    // state changes above and shows why
+                                    try
+                                    {
+                                        workbook.SaveAs(this.expForm.FileName);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        this.host.GetAllChecks().RejectChanges();
+                                        this.host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                        this.host.LogError("Error saving export file-" + this.expForm.FileName, ex);
+                                        return;
+                                    }
+                                    finally
+                                    {
+                                        workbook.Close();
+                                        excelEngine.ThrowNotSavedOnDestroy = false;
+                                        excelEngine.Dispose();
+                                    }
 
                                     break;
                                 }
@@ -377,11 +391,25 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     sheet.AutofitColumn(5);
                                     sheet.AutofitColumn(6);
 
-                                    // save the excel file and exit
-                                    workbook.SaveAs(this.expForm.FileName);
-                                    workbook.Close();
-                                    excelEngine.ThrowNotSavedOnDestroy = false;
-                                    excelEngine.Dispose();
+                                    // save the excel file and exit; a failed save takes back the
+                                    // state changes above and shows why
+                                    try
+                                    {
+                                        workbook.SaveAs(this.expForm.FileName);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        this.host.GetAllChecks().RejectChanges();
+                                        this.host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                        this.host.LogError("Error saving export file-" + this.expForm.FileName, ex);
+                                        return;
+                                    }
+                                    finally
+                                    {
+                                        workbook.Close();
+                                        excelEngine.ThrowNotSavedOnDestroy = false;
+                                        excelEngine.Dispose();
+                                    }
 
                                     break;
                                 }
@@ -484,11 +512,23 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     sheet.AutofitColumn(15);
                                     sheet.AutofitColumn(16);
 
-                                    // save the excel file and exit
-                                    workbook.SaveAs(this.expForm.FileName);
-                                    workbook.Close();
-                                    excelEngine.ThrowNotSavedOnDestroy = false;
-                                    excelEngine.Dispose();
+                                    // save the excel file and exit; a failed save shows why
+                                    try
+                                    {
+                                        workbook.SaveAs(this.expForm.FileName);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        this.host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                        this.host.LogError("Error saving export file-" + this.expForm.FileName, ex);
+                                        return;
+                                    }
+                                    finally
+                                    {
+                                        workbook.Close();
+                                        excelEngine.ThrowNotSavedOnDestroy = false;
+                                        excelEngine.Dispose();
+                                    }
 
                                     break;
                                 }
@@ -559,11 +599,23 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     sheet.AutofitColumn(5);
                                     sheet.AutofitColumn(6);
 
-                                    // save the excel file and exit
-                                    workbook.SaveAs(this.expForm.FileName);
-                                    workbook.Close();
-                                    excelEngine.ThrowNotSavedOnDestroy = false;
-                                    excelEngine.Dispose();
+                                    // save the excel file and exit; a failed save shows why
+                                    try
+                                    {
+                                        workbook.SaveAs(this.expForm.FileName);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        this.host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                        this.host.LogError("Error saving export file-" + this.expForm.FileName, ex);
+                                        return;
+                                    }
+                                    finally
+                                    {
+                                        workbook.Close();
+                                        excelEngine.ThrowNotSavedOnDestroy = false;
+                                        excelEngine.Dispose();
+                                    }
 
                                     break;
                                 }
@@ -682,8 +734,10 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
                                     // accepted
                                     for (int x = 0; x < dataTable.Rows.Count; x++)
                                     {
-                                        // check if it exists in the system
-                                        DataRow row = this.host.GetOriginalRowById((int)dataTable.Rows[x]["Commission"]);
+                                        // check if it exists in the system; a line without a
+                                        // commission id (a summary or blank line) has none
+                                        DataRow row = dataTable.Rows[x]["Commission"] == System.DBNull.Value ? null :
+                                            this.host.GetOriginalRowById((int)dataTable.Rows[x]["Commission"]);
                                         if (row != null)
                                         {
                                             switch (this.impForm.Mode)

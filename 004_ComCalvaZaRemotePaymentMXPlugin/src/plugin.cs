@@ -180,12 +180,22 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                         sheet.AutofitColumn(11);
                         sheet.AutofitColumn(12);
                         sheet.AutofitColumn(13);
-                        workbook.SaveAs(taxForm.FileName);
-                        workbook.Close();
-                        // Turns off the unsaved-workbook exception so that disposing the engine
-                        // after SaveAs and Close does not throw.
-                        excelEngine.ThrowNotSavedOnDestroy = false;
-                        excelEngine.Dispose();
+                        // A failed save shows why.
+                        try {
+                            workbook.SaveAs(taxForm.FileName);
+                        }
+                        catch (Exception ex) {
+                            host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                            host.LogError("Error saving export file-" + taxForm.FileName, ex);
+                            return;
+                        }
+                        finally {
+                            workbook.Close();
+                            // Turns off the unsaved-workbook exception so that disposing the engine
+                            // after SaveAs and Close does not throw.
+                            excelEngine.ThrowNotSavedOnDestroy = false;
+                            excelEngine.Dispose();
+                        }
                         host.ShowInfoMessage("Successfully exported " + count + " commissions");
                     }
                     else {
@@ -315,11 +325,13 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                     // Only two combinations are exported: regime 1 in CREATED
                                     // state, or regimes 2 and 3 in INVOICED state. Invoiced
                                     // regimes therefore have to go through Verify Invoice before
-                                    // they can be paid.
-                                    if ((state == (byte)PaymentState.CREATED &&
+                                    // they can be paid. A row whose bank4 is too short to hold a
+                                    // bank code has no account to pay to and is left out.
+                                    if (((state == (byte)PaymentState.CREATED &&
                                         taxtype == 1) ||
                                         (state == (byte)PaymentState.INVOICED &&
-                                        ((taxtype == 2) || (taxtype == 3)))) {
+                                        ((taxtype == 2) || (taxtype == 3)))) &&
+                                        row["bank4"].ToString().Length >= 3) {
                                         sheet.Range[count + 2, 1].Text = row["agentId"].ToString();
                                         sheet.Range[count + 2, 2].Text = row["agentname"].ToString();
                                         sheet.Range[count + 2, 3].Text = week.ToString();
@@ -361,8 +373,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                         sheet.Range[count + 2, 13].Value2 = total;
 
                                         // The first three characters of bank4 pick the transfer
-                                        // file; bank4 shorter than 3 characters throws here,
-                                        // before any line is written for this row.
+                                        // file.
                                         string bankcode = row["bank4"].ToString().Substring(0, 3);
                                         StringBuilder sb = new StringBuilder();
                                         if (bankcode == "012") {
@@ -449,10 +460,21 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                 sheet.AutofitColumn(11);
                                 sheet.AutofitColumn(12);
                                 sheet.AutofitColumn(13);
-                                workbook.SaveAs(expForm.FileName);
-                                workbook.Close();
-                                excelEngine.ThrowNotSavedOnDestroy = false;
-                                excelEngine.Dispose();
+                                // A failed save takes back the PAID marks and shows why.
+                                try {
+                                    workbook.SaveAs(expForm.FileName);
+                                }
+                                catch (Exception ex) {
+                                    host.GetAllChecks().RejectChanges();
+                                    host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                                    host.LogError("Error saving export file-" + expForm.FileName, ex);
+                                    return;
+                                }
+                                finally {
+                                    workbook.Close();
+                                    excelEngine.ThrowNotSavedOnDestroy = false;
+                                    excelEngine.Dispose();
+                                }
                                 host.TransmitUpdates(true);
                                 host.ShowInfoMessage("Successfully exported " + count + " commissions");
                             }

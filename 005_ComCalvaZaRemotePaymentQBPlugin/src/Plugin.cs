@@ -481,18 +481,32 @@ namespace Com.CalvaZa.RemotePayment.QBPlugin
                         venSheet.AutofitColumn(20);
 
                         // The filter spans the header row plus one row per check, since commRow
-                        // ends equal to the number of checks written. Example: 5 checks gives
-                        // A1:Ag6.
-                        comSheet.AutoFilters.FilterRange = comSheet.Range["A1:Ag" + (commRow + 1).ToString()];
+                        // ends equal to the number of checks written, over the 42 heading columns.
+                        // Example: 5 checks gives A1:AP6.
+                        comSheet.AutoFilters.FilterRange = comSheet.Range["A1:AP" + (commRow + 1).ToString()];
                         // detailRow counts every detail line written, so detailRow + 1 is the last
                         // used row of Details.
                         detSheet.AutoFilters.FilterRange = detSheet.Range["A1:D" + (detailRow + 1).ToString()];
 
                         // The file is written in the format implied by the workbook's default
                         // version and the chosen name. The dialog filter offers .xls.
-                        oWorkBook.SaveAs(expForm.FileName);
-
-                        oWorkBook.Close();
+                        // A failed save shows why.
+                        try
+                        {
+                            oWorkBook.SaveAs(expForm.FileName);
+                        }
+                        catch (Exception ex)
+                        {
+                            host.ShowStopMessage("There was an error saving the file. Please check that it is not open in another program.", "Error writing file");
+                            host.LogError("Error saving export file-" + expForm.FileName, ex);
+                            return;
+                        }
+                        finally
+                        {
+                            oWorkBook.Close();
+                            oExcelEngine.ThrowNotSavedOnDestroy = false;
+                            oExcelEngine.Dispose();
+                        }
 
                         // commRow counts checks written to Commissions, which also covers checks
                         // with no detail lines.

@@ -38,6 +38,23 @@ namespace Com.CalvaZa.RemotePayment.Tests
         }
 
         [Fact]
+        public void ExportThatCannotBeSavedKeepsTheStatesAndSaysSo()
+        {
+            using (HostSession session = new HostSession(typeof(Plugin)))
+            {
+                session.GetData(215, "DE");
+                session.Run("Export", delegate(Form form)
+                {
+                    HostSession.SetText(form, "fileNameTextBox", session.FilePath("missing/eu.xls"));
+                    HostSession.ClickOK(form);
+                });
+
+                Assert.Equal(new[] { HostSession.SaveFailed }, session.Messages);
+                Assert.Equal((byte)1, session.Host.GetOriginalRowById(1001)["commissionPayStateID"]);
+            }
+        }
+
+        [Fact]
         public void AllExportAfterACreatedOnlyExportWritesEveryLoadedRow()
         {
             using (HostSession session = new HostSession(typeof(Plugin)))

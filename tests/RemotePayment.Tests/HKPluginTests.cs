@@ -180,6 +180,9 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(300.0, sheet.GetRow(2).GetCell(5).NumericCellValue);
                 Assert.Null(sheet.GetRow(3));
                 Assert.Equal("Export completed: Successfully created a mailing list with 2 records.", session.Messages[0]);
+
+                session.Run("Export Mailing List", Export(session.FilePath("missing/mail.xls"), true));
+                Assert.Equal(HostSession.SaveFailed, session.Messages[1]);
             }
         }
 

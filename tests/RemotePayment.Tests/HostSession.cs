@@ -22,6 +22,8 @@ namespace Com.CalvaZa.RemotePayment.Tests
         public readonly List<string> Messages = new List<string>();
         /// <summary>The answer given to Yes/No message boxes.</summary>
         public bool AnswerYes = true;
+        /// <summary>What an export shows when its file cannot be saved.</summary>
+        public const string SaveFailed = "Error writing file: There was an error saving the file. Please check that it is not open in another program.";
 
         public HostSession(Type pluginType)
         {
@@ -134,6 +136,8 @@ namespace Com.CalvaZa.RemotePayment.Tests
                     {
                         failure = failure ?? new TimeoutException("Dialog left open: " + form.Text);
                         form.DialogResult = DialogResult.Cancel;
+                        // Hidden as well: a dialog whose closing threw stays open otherwise.
+                        form.Hide();
                         continue;
                     }
                     if (seen.Contains(form))

@@ -15,13 +15,18 @@ namespace Com.CalvaZa.RemotePayment.Tests
         {
             string file = session.FilePath("kr.xls");
             session.GetData(216, "KR");
+            ExportTo(session, command, file);
+            return HostSession.ReadXls(file).GetSheetAt(0);
+        }
+
+        private static void ExportTo(HostSession session, string command, string file)
+        {
             session.Run(command, delegate(Form form)
             {
                 Assert.Equal("Excel (*.xls)|*.xls", HostSession.Get<SaveFileDialog>(form, "saveFileDialog").Filter);
                 HostSession.SetText(form, "fileNameTextBox", file);
                 HostSession.ClickOK(form);
             });
-            return HostSession.ReadXls(file).GetSheetAt(0);
         }
 
         private static string Text(ISheet sheet, int row, int col)
@@ -84,6 +89,23 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(9, session.State(3004));
                 Assert.Equal(9, session.State(3005));
                 Assert.Equal(9, session.State(3008));
+
+                ExportTo(session, "Export Remit", session.FilePath("missing/kr.xls"));
+                Assert.Equal(HostSession.SaveFailed, session.Messages[session.Messages.Count - 1]);
+            }
+        }
+
+        [Fact]
+        public void ExportVerifyThatCannotBeSavedKeepsTheStatesAndSaysSo()
+        {
+            using (HostSession session = new HostSession(typeof(Plugin)))
+            {
+                session.GetData(216, "KR");
+                ExportTo(session, "Export Verify", session.FilePath("missing/kr.xls"));
+
+                Assert.Equal(new[] { HostSession.SaveFailed }, session.Messages);
+                Assert.Equal((byte)1, session.Host.GetOriginalRowById(3001)["commissionPayStateID"]);
+                Assert.Equal(DataRowState.Unchanged, session.Host.GetOriginalRowById(3002).RowState);
             }
         }
 
@@ -109,6 +131,9 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(37030.0, Number(sheet, 2, 13));
                 Assert.Null(sheet.GetRow(3));
                 Assert.Equal(6, session.State(3006));
+
+                ExportTo(session, "Export Accounting", session.FilePath("missing/kr.xls"));
+                Assert.Equal(HostSession.SaveFailed, session.Messages[session.Messages.Count - 1]);
             }
         }
 
@@ -126,6 +151,9 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal("Daeha~^3007", Text(sheet, 2, 4));
                 Assert.Null(sheet.GetRow(3));
                 Assert.Contains("Export completed: Successfully exported 2 commissions", session.Messages);
+
+                ExportTo(session, "Export Adjustments", session.FilePath("missing/kr.xls"));
+                Assert.Equal(HostSession.SaveFailed, session.Messages[session.Messages.Count - 1]);
             }
         }
 

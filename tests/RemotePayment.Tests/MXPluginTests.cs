@@ -96,6 +96,14 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Null(sheet.GetRow(6));
                 Assert.Equal(1, session.State(4001));
                 Assert.Contains("Remote Payment (host stand-in): Successfully exported 5 commissions", session.Messages);
+
+                session.Run("Verify Taxes", delegate(Form form)
+                {
+                    HostSession.Get<RadioButton>(form, "radioButtonAll").Checked = true;
+                    HostSession.SetText(form, "fileNameTextBox", session.FilePath("missing/taxes.xls"));
+                    HostSession.ClickOK(form);
+                });
+                Assert.Equal(HostSession.SaveFailed, session.Messages[session.Messages.Count - 1]);
             }
         }
 
@@ -166,6 +174,27 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(6, session.State(4001));
                 Assert.Equal(9, session.State(4004));
                 Assert.Equal(1, session.State(4005));
+            }
+        }
+
+        [Fact]
+        public void ExportLeavesOutARowWithoutABankCodeAndTakesBackThePaidMarksWhenTheSaveFails()
+        {
+            using (HostSession session = new HostSession(typeof(Plugin)))
+            {
+                string bank = session.FilePath("bank.txt"), other = session.FilePath("other.txt");
+                session.GetData(216, "MX");
+                session.Host.GetOriginalRowById(4001)["bank4"] = "";
+                session.Host.GetOriginalRowById(4001).AcceptChanges();
+                session.Run("Export", delegate(Form form) { FillExport(form, session.FilePath("missing/mx.xls"), bank, other); });
+
+                Assert.Equal(new[] { HostSession.SaveFailed }, session.Messages);
+                Assert.Equal((byte)9, session.Host.GetOriginalRowById(4003)["commissionPayStateID"]);
+
+                session.Run("Export", delegate(Form form) { FillExport(form, session.FilePath("mx.xls"), bank, other); });
+                Assert.Equal(1, session.State(4001));
+                Assert.Equal(6, session.State(4003));
+                Assert.Equal(new[] { "000009100765432109000000000000000000MXP0000000001700.004003                          " }, File.ReadAllLines(bank));
             }
         }
 

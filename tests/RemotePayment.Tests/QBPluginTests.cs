@@ -69,7 +69,10 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(502, ven.GetRow(2).GetCell(1).NumericCellValue);
                 Assert.Null(ven.GetRow(3));
                 Assert.Contains("Export completed: Successfully created an Excel file with 3 records.", session.Messages);
-                Assert.Equal(new[] { "Commissions!$A$1:$AG$4", "Details!$A$1:$D$5" }, new[] { book.GetNameAt(0).RefersToFormula, book.GetNameAt(1).RefersToFormula });
+                Assert.Equal(new[] { "Commissions!$A$1:$AP$4", "Details!$A$1:$D$5" }, new[] { book.GetNameAt(0).RefersToFormula, book.GetNameAt(1).RefersToFormula });
+
+                Export(session, "missing/qb.xls", true, false);
+                Assert.Equal(HostSession.SaveFailed, session.Messages[session.Messages.Count - 1]);
             }
         }
 
