@@ -257,7 +257,7 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 								samt = string.Format("{0:0.00}",pamt);
 								if (samt.Substring(samt.Length - 2) == "00" ) 
 								{
-									totAmount += Convert.ToInt32(pamt);
+									totAmount += Convert.ToInt32(pamt*100);
 								}
 								else
 								{
@@ -288,20 +288,21 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 								sb.Append(Properties.Settings.Default.OrderingPartyStateCode + delimiter);
 								sb.Append(Properties.Settings.Default.OrderingPartyPostalCode + delimiter);
 								sb.Append(Properties.Settings.Default.OrderingPartyCountryCode + delimiter);
-								sb.Append(dr["agentname"].ToString() + delimiter);
+								// A comma in a name or address would start a new field, so it becomes a space.
+								sb.Append(dr["agentname"].ToString().Replace(",", " ") + delimiter);
 								sb.Append(dr["agentID"].ToString() + delimiter);
-								sb.Append(dr["address1"].ToString() + delimiter);
-								sb.Append(dr["address2"].ToString() + delimiter);
-								sb.Append(dr["city"].ToString() + delimiter);
+								sb.Append(dr["address1"].ToString().Replace(",", " ") + delimiter);
+								sb.Append(dr["address2"].ToString().Replace(",", " ") + delimiter);
+								sb.Append(dr["city"].ToString().Replace(",", " ") + delimiter);
 								sb.Append(delimiter);
 								sb.Append(dr["postalcode"].ToString() + delimiter);
 								sb.Append(dr["country"].ToString() + delimiter);
 								sb.Append(DateTime.Today.ToString("yyyyMMdd") + delimiter);
 								sb.Append("EXAMPLECO COM" + delimiter);
 								sb.Append("EUR" + delimiter);
-								// The amount always has two decimals, so 12.5 is written as
-								// "12.50".
-								sb.Append(string.Format("{0:0.00}",dr["AmtNative"]) + delimiter);
+								// The amount always has two decimals and a point, whatever the culture,
+								// so 12.5 is written as "12.50".
+								sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}",dr["AmtNative"]) + delimiter);
 								sb.Append(Properties.Settings.Default.ChargesIndicator + delimiter);
 								sb.Append(delimiter);
 								sb.Append(dr["bank1"].ToString() + delimiter);

@@ -249,7 +249,9 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
         {
             /// <summary>
             /// All three device structures share the same offset after the header. Only the one
-            /// that matches header.dwType holds meaningful data.
+            /// that matches header.dwType holds meaningful data. Offset 16 is the header's size in
+            /// a 32-bit process only; ProcessInputCommand reads the keyboard data after the
+            /// header's own size.
             /// </summary>
             [FieldOffset(0)]
             public RAWINPUTHEADER header;
@@ -391,8 +393,15 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
             string findme = string.Format("System\\CurrentControlSet\\Enum\\{0}\\{1}\\{2}", id_01, id_02, id_03);
             rk = rk.OpenSubKey(findme, false);
 
-            string deviceDesc = (string)rk.GetValue("DeviceDesc");
-            string deviceClass = (string)rk.GetValue("Class");
+            // A key that is missing or cannot be opened gives no values.
+            string deviceDesc = null;
+            string deviceClass = null;
+            if (rk != null)
+            {
+                deviceDesc = (string)rk.GetValue("DeviceDesc");
+                deviceClass = (string)rk.GetValue("Class");
+                rk.Close();
+            }
 
             // A device with no Class value counts as a keyboard. The check ignores case.
             if (deviceClass == null || deviceClass.ToUpper().Equals("KEYBOARD"))
@@ -421,15 +430,17 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
             {
                 // Allocates deviceCount entries of dwSize bytes for the second call to fill.
                 IntPtr pRawInputDeviceList = Marshal.AllocHGlobal((int)(dwSize * deviceCount));
-                GetRawInputDeviceList(pRawInputDeviceList, ref deviceCount, (uint)dwSize);
+                // Returns how many entries it stored, or -1 if a device came in since the first
+                // call and the buffer is too small; then none is read.
+                int stored = (int)GetRawInputDeviceList(pRawInputDeviceList, ref deviceCount, (uint)dwSize);
 
                 // Each entry is read at offset dwSize * i from the start of the buffer.
-                for (int i = 0; i < deviceCount; i++)
+                for (int i = 0; i < stored; i++)
                 {
                     uint pcbSize = 0;
                     // Copies entry i out of unmanaged memory.
                     RAWINPUTDEVICELIST rid = (RAWINPUTDEVICELIST)
-                        (Marshal.PtrToStructure(new System.IntPtr((pRawInputDeviceList.ToInt32() + (dwSize * i))), typeof(RAWINPUTDEVICELIST)));
+                        (Marshal.PtrToStructure(new System.IntPtr((pRawInputDeviceList.ToInt64() + (dwSize * i))), typeof(RAWINPUTDEVICELIST)));
 
                     // Sizing call: sets pcbSize to the bytes needed for the name. Devices whose
                     // size comes back as zero are skipped.
@@ -514,13 +525,17 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
                     // that the input comes from a keyboard device before
                     // processing it to raise an appropriate KeyPressed event.
                     RAWINPUT raw = (RAWINPUT)Marshal.PtrToStructure(buffer, typeof(RAWINPUT));
+                    // The keyboard data follows the header, whose size depends on the process's
+                    // pointer size (16 bytes in a 32-bit process, 24 in a 64-bit one).
+                    RAWKEYBOARD keyboard = (RAWKEYBOARD)Marshal.PtrToStructure(
+                        new IntPtr(buffer.ToInt64() + Marshal.SizeOf(typeof(RAWINPUTHEADER))), typeof(RAWKEYBOARD));
 
                     // Only key-down messages from keyboards go on; key-up and all mouse and HID
                     // input are dropped.
                     if (raw.header.dwType == RIM_TYPEKEYBOARD
-                        && raw.keyboard.Message == WM_KEYDOWN)
+                        && keyboard.Message == WM_KEYDOWN)
                     {
-                        ushort key = (ushort)raw.keyboard.VKey;
+                        ushort key = (ushort)keyboard.VKey;
 
                         bool shift = (GetKeyState(VK_SHIFT) & 0x80) == 0x80 ? true : false;
                         bool isCapsLock = GetKeyState(VK_CAPITAL) != 0 ? true : false;
@@ -549,7 +564,7 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
                             byte[] outBuff = new byte[2];
                             // Returns 1 when the key gives one character; 0, 2 or a negative
                             // result raises no event.
-                            int numChars = ToAscii(raw.keyboard.VKey, raw.keyboard.MakeCode, keyState, outBuff, raw.keyboard.Flags);
+                            int numChars = ToAscii(keyboard.VKey, keyboard.MakeCode, keyState, outBuff, keyboard.Flags);
 
                             if (numChars == 1)
                             {
@@ -565,7 +580,7 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
                                 }
                                 dInfo.vKey = c.ToString();
                                 if (KeyPressed != null)
-                                    KeyPressed(this, new KeyControlEventArgs(dInfo, GetDevice(message.LParam.ToInt32())));
+                                    KeyPressed(this, new KeyControlEventArgs(dInfo, DeviceType.Key));
                             }
                         }
                         else

@@ -148,21 +148,27 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
                     String line;
                     Hashtable tbl = new Hashtable();
                     List<int> ids = new List<int>();
-                    while ((line = sr.ReadLine()) != null)
+                    try
                     {
-                        if (line.Length > 0)
+                        while ((line = sr.ReadLine()) != null)
                         {
-                            // This is string concatenation, not addition. With ExtraDigits 1 and
-                            // "2345678", the id is 12345678. With 0 it is "02345678", which is
-                            // 2345678. ExtraDigits is the single value saved by the last export.
-                            int id = int.Parse(Properties.Settings.Default.ExtraDigits + line.Substring(0, 7));
-                            String retCode = line.Substring(line.Length - 20, 2);
-                            tbl.Add(id, retCode);
-                            ids.Add(id);
+                            if (line.Length > 0)
+                            {
+                                // This is string concatenation, not addition. With ExtraDigits 1 and
+                                // "2345678", the id is 12345678. With 0 it is "02345678", which is
+                                // 2345678. ExtraDigits is the single value saved by the last export.
+                                int id = int.Parse(Properties.Settings.Default.ExtraDigits + line.Substring(0, 7));
+                                String retCode = line.Substring(line.Length - 20, 2);
+                                tbl.Add(id, retCode);
+                                ids.Add(id);
+                            }
                         }
                     }
-                    sr.Close();
-                    fs.Close();
+                    finally
+                    {
+                        sr.Close();
+                        fs.Close();
+                    }
 
                     impForm.Hide();
                     // Every id is handed to the host before any row is looked up.
@@ -230,7 +236,7 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
                     if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                     {
 						//only export the unexported comissions
-                        ds.Tables[0].DefaultView.RowFilter = "commissionPayStateID=1 or commissionPayStateID=2";
+                        ds.Tables[0].DefaultView.RowFilter = "commissionPayStateID=1";
 
                         // FileMode.Create overwrites an existing file.
                         FileStream fsout = new FileStream(expForm.FileName, FileMode.Create, FileAccess.Write);
@@ -279,9 +285,9 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
                                     else
                                         taxType = "58";
 
-                                    // The fields add up to 594 bytes per line. PadActual never
-                                    // truncates, so an overlong value widens the line and shifts
-                                    // every later field.
+                                    // The fields add up to 594 bytes per line. PadActual cuts an
+                                    // overlong value to its field's width, so later fields keep
+                                    // their place.
                                     sb.Append(codeNo.PadLeft(7, '0'));
                                     sb.Append(date);
                                     // The amount is in cents, zero-padded to 18 digits. 1234.50
@@ -325,8 +331,8 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
 
                                     if (originalRow != null)
                                     {
-                                        // State 2 still matches the row filter, so exported rows
-                                        // are included again in a later export.
+                                        // State 2 no longer matches the row filter, so a later
+                                        // export leaves exported rows out.
                                         originalRow["commissionPayStateID"] = 2;
                                     }
                                     count++;
@@ -366,7 +372,8 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
         /// Pads val to length bytes under encoding, not to length characters. In code page 950, two
         /// Chinese characters take 4 bytes, so with length 17 the string is padded to 15
         /// characters, which is 17 bytes. Null counts as empty. If the value is longer than length,
-        /// it is returned unchanged. The padding character is counted as one byte.
+        /// it is cut to the whole characters that fit, so the field keeps its width. The padding
+        /// character is counted as one byte.
         /// </summary>
         string PadActual(string val, int length, char padding, Encoding encoding, bool padright)
         {
@@ -375,6 +382,8 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
                 sVal = "";
             else
                 sVal = val;
+            while (encoding.GetByteCount(sVal) > length)
+                sVal = sVal.Substring(0, sVal.Length - 1);
 
             byte[] b = encoding.GetBytes(sVal);
             int actLength = sVal.Length;

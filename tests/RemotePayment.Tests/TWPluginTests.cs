@@ -90,6 +90,10 @@ namespace Com.CalvaZa.RemotePayment.Tests
                 Assert.Equal(1, session.State(8004));
                 Assert.Equal(1, session.State(8005));
                 Assert.Contains("Export completed: Successfully exported 3 commissions", session.Messages);
+
+                session.Run("Export", Export(session.FilePath("again.txt")));
+                Assert.Empty(File.ReadAllLines(session.FilePath("again.txt"), Big5));
+                Assert.Contains("Export completed: No commissions were exported!", session.Messages);
             }
         }
 
