@@ -106,7 +106,7 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
             this.expForm.ExportCheckText = "Export Commissions in \"Created\" state only";
 
 			this.expForm.Closing += new CancelEventHandler(expForm_Closing);
-			DialogResult result = this.expForm.ShowDialog();
+			this.expForm.ShowDialog();
 			this.expForm.Closing -= new CancelEventHandler(expForm_Closing);
 
 			this.expForm.Dispose();
@@ -136,7 +136,7 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
             this.expForm.ExportCheckText = "Export Commissions in \"Verified\" state only";
 
             this.expForm.Closing += new CancelEventHandler(expForm_Closing);
-            DialogResult result = this.expForm.ShowDialog();
+            this.expForm.ShowDialog();
             this.expForm.Closing -= new CancelEventHandler(expForm_Closing);
 
             this.expForm.Dispose();
@@ -163,7 +163,7 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
             this.expForm.ExportCheckText = "Export Commissions in \"Completed\" state only";
 
             this.expForm.Closing += new CancelEventHandler(expForm_Closing);
-            DialogResult result = this.expForm.ShowDialog();
+            this.expForm.ShowDialog();
             this.expForm.Closing -= new CancelEventHandler(expForm_Closing);
 
             this.expForm.Dispose();
@@ -177,7 +177,7 @@ namespace Com.CalvaZa.RemotePayment.KRPlugin
             this.expForm.ExportCheckText = "Export Commissions in \"Completed\" state only";
 
             this.expForm.Closing += new CancelEventHandler(expForm_Closing);
-            DialogResult result = this.expForm.ShowDialog();
+            this.expForm.ShowDialog();
             this.expForm.Closing -= new CancelEventHandler(expForm_Closing);
 
             this.expForm.Dispose();
