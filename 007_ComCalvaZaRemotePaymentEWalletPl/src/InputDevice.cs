@@ -535,10 +535,10 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
                     if (raw.header.dwType == RIM_TYPEKEYBOARD
                         && keyboard.Message == WM_KEYDOWN)
                     {
-                        ushort key = (ushort)keyboard.VKey;
+                        ushort key = keyboard.VKey;
 
-                        bool shift = (GetKeyState(VK_SHIFT) & 0x80) == 0x80 ? true : false;
-                        bool isCapsLock = GetKeyState(VK_CAPITAL) != 0 ? true : false;
+                        bool shift = (GetKeyState(VK_SHIFT) & 0x80) == 0x80;
+                        bool isCapsLock = GetKeyState(VK_CAPITAL) != 0;
 
                         // Key codes above VK_LAST_KEY (0xFE) raise no event.
                         if (key > VK_LAST_KEY)
@@ -560,7 +560,7 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
                             // ToAscii takes the 256-byte virtual-key state array from
                             // GetKeyboardState.
                             byte[] keyState = new byte[256];
-                            int x = GetKeyboardState(keyState);
+                            GetKeyboardState(keyState);
                             byte[] outBuff = new byte[2];
                             // Returns 1 when the key gives one character; 0, 2 or a negative
                             // result raises no event.
