@@ -242,7 +242,6 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 							outs.WriteLine (sb.ToString());
 
 							decimal pamt;
-							string samt;
 							DataRow rec;
 
 
@@ -254,15 +253,7 @@ namespace Com.CalvaZa.RemotePayment.EFDPlugin
 							{
 								sb = new StringBuilder();
 								pamt = (decimal)dr["AmtNative"];
-								samt = string.Format("{0:0.00}",pamt);
-								if (samt.Substring(samt.Length - 2) == "00" ) 
-								{
-									totAmount += Convert.ToInt32(pamt*100);
-								}
-								else
-								{
-									totAmount += Convert.ToInt32(pamt*100);
-								}
+								totAmount += Convert.ToInt32(pamt*100);
 								totRec++;		
 
 								sb.Append("TRN" + delimiter);

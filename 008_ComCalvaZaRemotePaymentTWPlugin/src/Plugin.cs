@@ -304,13 +304,10 @@ namespace Com.CalvaZa.RemotePayment.TWPlugin
                                     // they are.
                                     sb.Append(Properties.Settings.Default.DebitBankCode.PadLeft(3, '0'));
                                     sb.Append(Properties.Settings.Default.DebitBranchCode.PadLeft(4, '0'));
-                                    sb.Append(((string)row["bank1"].ToString()).PadLeft(3, '0'));
-                                    sb.Append(((string)row["bank2"].ToString()).PadLeft(4, '0'));
+                                    sb.Append(row["bank1"].ToString().PadLeft(3, '0'));
+                                    sb.Append(row["bank2"].ToString().PadLeft(4, '0'));
                                     sb.Append(PadActual(row["agentId"].ToString() + "-" + checkId.ToString(), 100, ' ', enc, true));
-                                    if (taxType == "58")
-                                        sb.Append(PadActual(row["bank5"].ToString(), 17, ' ', enc, true));
-                                    else
-                                        sb.Append(PadActual(row["bank5"].ToString(), 17, ' ', enc, true));
+                                    sb.Append(PadActual(row["bank5"].ToString(), 17, ' ', enc, true));
 
                                     sb.Append(PadActual(taxType, 3, ' ', enc, true));   //type
 
