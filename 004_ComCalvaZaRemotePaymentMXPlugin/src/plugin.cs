@@ -128,7 +128,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                             sheet.Range[count + 2, 6].Text = row["bank3"].ToString();
                             sheet.Range[count + 2, 7].Text = row["bank4"].ToString();
 
-                            decimal iva = new decimal(0), isrtoret = new decimal(0), ivatoret = new decimal(0), total = new decimal(0);
+                            decimal iva = 0m, isrtoret = 0m, ivatoret = 0m, total = 0m;
 
                             switch (taxtype) {
                                 case 1:
@@ -151,13 +151,13 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                             }
                             sheet.Range[count + 2, 9].Value2 = amount;
                             // Zero components leave their cell empty instead of showing 0.
-                            if (iva != new decimal(0)) {
+                            if (iva != 0m) {
                                 sheet.Range[count + 2, 10].Value2 = iva;
                             }
-                            if (isrtoret != new decimal(0)) {
+                            if (isrtoret != 0m) {
                                 sheet.Range[count + 2, 11].Value2 = isrtoret;
                             }
-                            if (ivatoret != new decimal(0)) {
+                            if (ivatoret != 0m) {
                                 sheet.Range[count + 2, 12].Value2 = ivatoret;
                             }
                             // Withholdings are stored as negatives, so this sum is the net payout.
@@ -217,7 +217,7 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                 DataRow row = ds.Tables[0].Rows[0];
                 // Only the first selected row is checked. State 1 is taken to mean Created, and
                 // the cast requires a byte value.
-                if ((byte)row["commissionPayStateID"] == 1) {
+                if ((byte)row["commissionPayStateID"] == (byte)PaymentState.CREATED) {
                     DataRow orgRow = host.GetOriginalRowById(
                         (int)row["comstatusID"]);
                     if (orgRow != null) {
@@ -227,8 +227,8 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                         // Only regimes 2 and 3 carry an invoice; regime 1 is refused, and a No
                         // answer leaves the state unchanged.
                         if ((taxtype == 2) || (taxtype == 3)) {
-                            decimal iva = new decimal(0), isrtoret = new decimal(0),
-                                ivatoret = new decimal(0);
+                            decimal iva = 0m, isrtoret = 0m,
+                                ivatoret = 0m;
                             switch (taxtype) {
                                 case 2:
                                     iva = Math.Round(amount * Convert.ToDecimal(0.15), 2);
@@ -340,8 +340,8 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                         sheet.Range[count + 2, 6].Text = row["bank3"].ToString();
                                         sheet.Range[count + 2, 7].Text = row["bank4"].ToString();
 
-                                        decimal iva = new decimal(0), isrtoret = new decimal(0),
-                                            ivatoret = new decimal(0), total = new decimal(0);
+                                        decimal iva = 0m, isrtoret = 0m,
+                                            ivatoret = 0m, total = 0m;
 
                                         switch (taxtype) {
                                             case 1:
@@ -359,13 +359,13 @@ namespace Com.CalvaZa.RemotePayment.MXPlugin {
                                                 break;
                                         }
                                         sheet.Range[count + 2, 9].Value2 = amount;
-                                        if (iva != new decimal(0)) {
+                                        if (iva != 0m) {
                                             sheet.Range[count + 2, 10].Value2 = iva;
                                         }
-                                        if (isrtoret != new decimal(0)) {
+                                        if (isrtoret != 0m) {
                                             sheet.Range[count + 2, 11].Value2 = isrtoret;
                                         }
-                                        if (ivatoret != new decimal(0)) {
+                                        if (ivatoret != 0m) {
                                             sheet.Range[count + 2, 12].Value2 = ivatoret;
                                         }
                                         total = Math.Round(amount + iva + isrtoret + ivatoret, 2);
