@@ -309,9 +309,9 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                     int[] agentsarr = (int[])agents.ToArray(typeof(int));
                     int[] weeksarr = (int[])weeks.ToArray(typeof(int));
                     host.GetChecks(agentsarr, weeksarr);
-                    DataSet checkssetSet = host.GetAllChecks();
+                    DataSet checksDataSet = host.GetAllChecks();
                     ArrayList readErrors = new ArrayList();
-                    if (checkssetSet != null && checkssetSet.Tables.Count > 0 && checkssetSet.Tables[0].Rows.Count > 0)
+                    if (checksDataSet != null && checksDataSet.Tables.Count > 0 && checksDataSet.Tables[0].Rows.Count > 0)
                     {
                         // The codes, agents and weeks lists are parallel. Index i is also the line
                         // number that the error file is rebuilt from below.
@@ -381,7 +381,7 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
                         }
                     }
                     //--------- Saving the agents
-                    if (checkssetSet != null && checkssetSet.Tables.Count > 0 && checkssetSet.Tables[0].Rows.Count > 0)
+                    if (checksDataSet != null && checksDataSet.Tables.Count > 0 && checksDataSet.Tables[0].Rows.Count > 0)
                     {
                         if (host.ShowYesNoMessage("Transfer changes to the CalvaZa?",
                             "Apply  changes"))
@@ -1214,7 +1214,7 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
 			// 5-byte encoding gives length 5 - 5 + 2 = 2, so no padding is added. Nothing is ever
 			// truncated, and a value longer than the width is returned unchanged.
 			string value;
-			long actualLen;
+			int actualLen;
 			if (val == null) 
 			{
 				value = "";
@@ -1233,11 +1233,11 @@ namespace Com.CalvaZa.RemotePayment.HKPlugin
 			{
 				// A negative total width, which happens when the encoded value is far longer than
 				// the target, makes PadRight throw.
-				return value.PadRight(length - b.Length + (int)actualLen, padding);
+				return value.PadRight(length - b.Length + actualLen, padding);
 			}
 			else 
 			{
-				return value.PadLeft(length - b.Length + (int)actualLen, padding);
+				return value.PadLeft(length - b.Length + actualLen, padding);
 			}
 		}
 	}
