@@ -68,14 +68,14 @@ namespace Com.CalvaZa.RemotePayment.EWalletPlugin
 
             // The version is that of the entry assembly, so it changes with the host, not with
             // this plugin.
-            string applicationVersionFromXml = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
+            string currentVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
 
             // When the stored version differs, earlier user settings are brought forward with
             // Upgrade and the new version is saved, so later starts skip this step.
-            if (Settings.Default.ApplicationVersion != applicationVersionFromXml)
+            if (Settings.Default.ApplicationVersion != currentVersion)
             {
                 Settings.Default.Upgrade();
-                Settings.Default.ApplicationVersion = applicationVersionFromXml;
+                Settings.Default.ApplicationVersion = currentVersion;
                 Settings.Default.Save();
             }
         }
